@@ -43,7 +43,7 @@ namespace AlraTia
         /// <returns>是否存在</returns>
         public bool CheckVINExistInDB(string strVIN)
         {
-            bool iCheckVINExist = false;
+            bool bCheckVINExist = false;
             string sql = "select Id from   TMeasureResult  where CarID = '" + EscapeSqlText(strVIN) + "'";
 
             DataTable Result = SQLiteHelper.ExecuteDataTable(sql);
@@ -51,9 +51,9 @@ namespace AlraTia
             // earlier result row still returns false.
             if (Result.Rows.Count >= 2)
             {
-                iCheckVINExist = true;
+                bCheckVINExist = true;
             }
-            return iCheckVINExist;
+            return bCheckVINExist;
         }
 
         /// <summary>
@@ -127,11 +127,11 @@ namespace AlraTia
         /// <returns>datatable表</returns>
         public DataTable SelectAllTMeasureResult()
         {
-            DataTable measuredata = new DataTable();
+            DataTable resultdata = new DataTable();
             string sql = "select * from   TMeasureResult";
-            measuredata = SQLiteHelper.ExecuteDataTable(sql);
+            resultdata = SQLiteHelper.ExecuteDataTable(sql);
 
-            return measuredata;
+            return resultdata;
         }
         /// <summary>
         /// 按照依照时间段选择数据
@@ -142,28 +142,28 @@ namespace AlraTia
         /// <returns>条目名称</returns>
         public DataTable SelectTMeasureResultByTime(string strCarID, string strStartTime, string strEndTime)
         {
-            DataTable measuredata = new DataTable();
+            DataTable resultdata = new DataTable();
 
             // A Result of 1 shows as the pass label. Any other value, including null, shows as the
             // fail label. The same substring and text-date rules apply as for TMeasureData.
             string sql = "select CarID,SumMeasureItems,GoodMeasureItems,NoGoodMeasureItems,RejectMeasureItems,FPY,MeasureDate,case Result when 1 then " + "'合格' " + "else " + " '不合格' " + " end as Result " + "from   TMeasureResult" +  "  where CarID like '%" + EscapeSqlText(strCarID) + "%' and MeasureDate >= '" + EscapeSqlText(strStartTime) + "' and MeasureDate <= '" + EscapeSqlText(strEndTime) + "'";
 
-            measuredata = SQLiteHelper.ExecuteDataTable(sql);
+            resultdata = SQLiteHelper.ExecuteDataTable(sql);
 
-            return measuredata;
+            return resultdata;
         }
 
 
         public string SelectMaintenanceStation3VIN()
         {
-            DataTable dtVINSation3 = new DataTable();
+            DataTable dtVINStation3 = new DataTable();
 
             string sql = "select  Station3PartID from   MaintenanceInfo where Id=1";
 
-            dtVINSation3 = SQLiteHelper.ExecuteDataTable(sql);
+            dtVINStation3 = SQLiteHelper.ExecuteDataTable(sql);
             // This throws if the MaintenanceInfo row with Id=1 is missing. A null cell comes back
             // as an empty string.
-            return dtVINSation3.Rows[0][0].ToString();          
+            return dtVINStation3.Rows[0][0].ToString();          
         }
         
         /// <summary>
