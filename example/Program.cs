@@ -3,7 +3,7 @@ using System.Data;
 using System.IO;
 using AlraTia;
 
-// Points the library at a database file, applies the schema, then runs a few jobs of TMeasureDAL.
+// Points the library at a database file, applies the schema, then makes a few calls of TMeasureDAL.
 string dbFile = args.Length > 0 ? args[0] : "example.db";
 SQLiteHelper.ConnectionString = "Data Source=" + dbFile;
 SQLiteHelper.ExecuteNonQuery(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "schema.sql")));
